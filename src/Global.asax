@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="NorviTia.MvcApplication" Language="C#" %>

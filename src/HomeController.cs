@@ -420,7 +420,7 @@ namespace NorviTia.Controllers
 
             if (custom.Length > 0)
             {
-                att = new System.Net.Mail.Attachment(Server.MapPath("~/Images/")+id.ToString()+".pdf");
+                att = new System.Net.Mail.Attachment(Server.MapPath("~/images/")+id.ToString()+".pdf");
                 att.Name = id.ToString() + ".pdf";
                 attachments.Add(att);
             }
@@ -451,12 +451,12 @@ namespace NorviTia.Controllers
                 if (itemI.Status == 0)
                 {
                     att = new System.Net.Mail.Attachment(Server.MapPath("~/images/") + itemI.ID + ".pdf");
-                    att.Name = id + ".pdf";
+                    att.Name = itemI.ID + ".pdf";
                     attachments.Add(att);
                 }
             }
 
-            att = new System.Net.Mail.Attachment(Server.MapPath("~/images/") + id.ToString()+"_Order.pdf");
+            att = new System.Net.Mail.Attachment(Server.MapPath("~/images/") + id.ToString()+"_order.pdf");
             att.Name = id + "_Order.pdf";
             attachments.Add(att);
 

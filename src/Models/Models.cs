@@ -59,14 +59,9 @@ namespace NorviTia.Models
         public List<OrderQuantity> Items { get; set; }
     }
 
-    public class OrderQuantity
+    [NotMapped]
+    public class OrderQuantity : Item
     {
-        public int ID { get; set; }
-        public string ItemName { get; set; }
-        public string ItemText { get; set; }
-        public string Image { get; set; }
-        public int Status { get; set; }
-        public bool InActive { get; set; }
         public int Quantity { get; set; }
         public int InvoiceID { get; set; }
     }

@@ -54,6 +54,7 @@ namespace NorviTia.Controllers
                 if (InvoiceExists(invoiceID))
                 {
                     invoice = GetInvoice(id);
+                    if (!OwnsInvoice(invoice)) { invoice = new Invoice(); }
                 }
             }
             return View(invoice);
@@ -68,7 +69,13 @@ namespace NorviTia.Controllers
                 return invoice;
         }
 
+        private bool OwnsInvoice(Invoice invoice)
+        {
+            return invoice != null && invoice.CreatedBy == User.Identity.Name;
+        }
+
         [HttpPost]
+        [AuthorizeAttribute]
         public ActionResult Index(Invoice invoice)
         {
             HttpRequest req = System.Web.HttpContext.Current.Request;
@@ -96,8 +103,14 @@ namespace NorviTia.Controllers
             }
             else
             {
-                // update
+                // update the caller's own invoice, keeping what the form doesn't carry
+                Invoice stored = GetInvoice(invoice.ID);
+                if (!OwnsInvoice(stored)) { return HttpNotFound(); }
                 inv.ID = invoice.ID;
+                inv.Created = stored.Created;
+                inv.StatusID = stored.StatusID;
+                inv.ShippingID = stored.ShippingID;
+                db.Entry(stored).State = System.Data.Entity.EntityState.Detached;
                 db.Invoices.Attach(inv);
                 db.Entry(inv).State = System.Data.Entity.EntityState.Modified;
             }
@@ -137,6 +150,7 @@ namespace NorviTia.Controllers
             var invItem = db.Invoices
                             .Where(m => m.ID == invID)
                             .FirstOrDefault();
+            if (!OwnsInvoice(invItem)) { return HttpNotFound(); }
 
             OrderView ov = new OrderView();
             List<OrderQuantity> orderQuantity = new List<OrderQuantity>();
@@ -177,13 +191,14 @@ namespace NorviTia.Controllers
         }
 
         [HttpPost]
+        [AuthorizeAttribute]
         public ActionResult Order(OrderView ov)
         {
             int invoiceID = 0;
             foreach (var x in ov.Items)
             {
                 try {
-                    if (x.Quantity > 0)
+                    if (x.Quantity > 0 && OwnsInvoice(db.Invoices.Find(x.InvoiceID)))
                     {
                         InvoiceDetail det = new InvoiceDetail();
                         det.InvoiceID = x.InvoiceID;
@@ -209,11 +224,13 @@ namespace NorviTia.Controllers
                 .Include("InvoiceDetails.Item")
                 .Where(t => t.ID == id)
                 .FirstOrDefault();
+            if (!OwnsInvoice(invoice)) { return HttpNotFound(); }
 
             return View(invoice);
         }
 
         [HttpPost]
+        [AuthorizeAttribute]
         public ActionResult Confirm(Invoice inv)
         {
             var invoice = db.Invoices
@@ -221,6 +238,7 @@ namespace NorviTia.Controllers
                 .Include("InvoiceDetails.Item")
                 .Where(t => t.ID == inv.ID)
                 .FirstOrDefault();
+            if (!OwnsInvoice(invoice)) { return HttpNotFound(); }
             invoice.ShippingID = inv.ShippingID;
 
             String rush = "Standard";

@@ -42,6 +42,7 @@ namespace NorviTia.Controllers
                 rwt += rxt;
                 rwt += ",  ";
             }
+            font.Dispose(); solidBrush.Dispose(); fontFamily.Dispose(); installedFontCollection.Dispose();
 
             ViewBag.Message = "Create Order";
 
@@ -543,11 +544,11 @@ namespace NorviTia.Controllers
             {
                 smtpClient.Send(mailMessage);
             }
-            catch (Exception e)
+            finally
             {
-                var st = e.Message.ToString();
+                mailMessage.Dispose();
+                smtpClient.Dispose();
             }
-            mailMessage.Dispose();
         }
 
         public JsonResult GetShip()

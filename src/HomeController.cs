@@ -21,7 +21,7 @@ namespace NorviTia.Controllers
         {
         }
 
-        [AuthorizeAttribute]
+        [Authorize]
         public ActionResult Index(int? id)
         {
             FontFamily fontFamily = new FontFamily("Arial");
@@ -76,7 +76,7 @@ namespace NorviTia.Controllers
         }
 
         [HttpPost]
-        [AuthorizeAttribute]
+        [Authorize]
         public ActionResult Index(Invoice invoice)
         {
             HttpRequest req = System.Web.HttpContext.Current.Request;
@@ -144,7 +144,7 @@ namespace NorviTia.Controllers
             return true;
         }
 
-        [AuthorizeAttribute]
+        [Authorize]
         public ActionResult Order(int id)
         {
             int invID = id;
@@ -192,7 +192,7 @@ namespace NorviTia.Controllers
         }
 
         [HttpPost]
-        [AuthorizeAttribute]
+        [Authorize]
         public ActionResult Order(OrderView ov)
         {
             int invoiceID = 0;
@@ -217,7 +217,7 @@ namespace NorviTia.Controllers
             return RedirectToAction("Confirm", new { id = invoiceID });
         }
 
-        [AuthorizeAttribute]
+        [Authorize]
         public ActionResult Confirm(int id)
         {
             var invoice = db.Invoices
@@ -231,7 +231,7 @@ namespace NorviTia.Controllers
         }
 
         [HttpPost]
-        [AuthorizeAttribute]
+        [Authorize]
         public ActionResult Confirm(Invoice inv)
         {
             var invoice = db.Invoices
@@ -412,7 +412,7 @@ namespace NorviTia.Controllers
             document.Save(Server.MapPath("~/images/" + invoice.ID.ToString() +"_order.pdf"));
         }
 
-        [AuthorizeAttribute]
+        [Authorize]
         public ActionResult Thanks()
         {
             return View();

@@ -28,8 +28,7 @@ namespace NorviTia.Controllers
             Font font = new Font(fontFamily, 8, FontStyle.Regular, GraphicsUnit.Point);
             RectangleF rectF = new RectangleF(10, 10, 500, 500);
             SolidBrush solidBrush = new SolidBrush(Color.Black);
-            String rxt;
-            String rwt = "";
+            String familyNames = "";
             // Get an array of the system font families.
             FontFamily[] fontFamilies;
             InstalledFontCollection installedFontCollection = new InstalledFontCollection();
@@ -38,9 +37,8 @@ namespace NorviTia.Controllers
             int count = fontFamilies.Length;
             for (int j = 0; j < count; ++j)
             {
-                rxt = fontFamilies[j].Name;
-                rwt += rxt;
-                rwt += ",  ";
+                familyNames += fontFamilies[j].Name;
+                familyNames += ",  ";
             }
             font.Dispose(); solidBrush.Dispose(); fontFamily.Dispose(); installedFontCollection.Dispose();
 
@@ -51,8 +49,7 @@ namespace NorviTia.Controllers
             Invoice invoice = new Invoice();
             if (id.HasValue)
             {
-                var invoiceID = id.Value;
-                if (InvoiceExists(invoiceID))
+                if (InvoiceExists(id.Value))
                 {
                     invoice = GetInvoice(id);
                     if (!OwnsInvoice(invoice)) { invoice = new Invoice(); }
@@ -79,8 +76,6 @@ namespace NorviTia.Controllers
         [Authorize]
         public ActionResult Index(Invoice invoice)
         {
-            HttpRequest req = System.Web.HttpContext.Current.Request;
-
             Invoice inv = new Invoice();
             inv.CustomName = invoice.CustomName != null ? invoice.CustomName:"";
             inv.CustomUrl = invoice.CustomUrl;
@@ -92,8 +87,8 @@ namespace NorviTia.Controllers
             inv.ShipCity = invoice.ShipCity;
             inv.ShipState = invoice.ShipState;
             inv.ShipZip = invoice.ShipZip;
-            inv.UserIP = req.ServerVariables["remote_host"];
-            inv.CreatedBy = System.Web.HttpContext.Current.User.Identity.Name.ToString();
+            inv.UserIP = Request.ServerVariables["remote_host"];
+            inv.CreatedBy = User.Identity.Name;
             inv.Custom9 = Request.UserHostAddress;
             inv.CustomID = invoice.CustomID;
 
@@ -116,8 +111,7 @@ namespace NorviTia.Controllers
                 db.Entry(inv).State = System.Data.Entity.EntityState.Modified;
             }
             db.SaveChanges();
-            int ordernum = inv.ID;
-            inv.OrderNumber = DateTime.Today.ToString("MMddyyyy") + "-" + ordernum.ToString("00000");
+            inv.OrderNumber = DateTime.Today.ToString("MMddyyyy") + "-" + inv.ID.ToString("00000");
             db.SaveChanges();
 
             if(inv.CustomName.Length > 0)
@@ -147,9 +141,8 @@ namespace NorviTia.Controllers
         [Authorize]
         public ActionResult Order(int id)
         {
-            int invID = id;
             var invItem = db.Invoices
-                            .Where(m => m.ID == invID)
+                            .Where(m => m.ID == id)
                             .FirstOrDefault();
             if (!OwnsInvoice(invItem)) { return HttpNotFound(); }
 
@@ -292,8 +285,8 @@ namespace NorviTia.Controllers
             gfx.DrawString("www.flyerclient.example/" + code, fontu, brush, 403, 737.98);
             gfx.DrawString(code, fonta, brush, 524, 774.784);
 
-            string FileName = Server.MapPath("~/images/" +i.ToString()+ ".pdf");
-            document.Save(FileName);
+            string pdfPath = Server.MapPath("~/images/" +i.ToString()+ ".pdf");
+            document.Save(pdfPath);
 
             string jpgOutput = Server.MapPath("~/images/" + i.ToString()+"_thumb");
             string destPath = Server.MapPath("~/images/" + i.ToString() + ".JPG");
@@ -304,13 +297,13 @@ namespace NorviTia.Controllers
                     new System.Diagnostics.ProcessStartInfo()
                     {
                         FileName = "/usr/bin/pdftoppm",
-                        Arguments = "-jpeg -singlefile -r 96 \"" + FileName + "\" \"" + jpgOutput + "\"",
+                        Arguments = "-jpeg -singlefile -r 96 \"" + pdfPath + "\" \"" + jpgOutput + "\"",
                         UseShellExecute = false,
                         CreateNoWindow = true
                     };
-                using (var Proc = System.Diagnostics.Process.Start(procStartInfo))
+                using (var proc = System.Diagnostics.Process.Start(procStartInfo))
                 {
-                    Proc.WaitForExit(10000);
+                    proc.WaitForExit(10000);
                 }
 
                 // Since pdftoppm adds a .jpg to the end...fix it up.
@@ -382,8 +375,8 @@ namespace NorviTia.Controllers
             gfx.DrawString("Date: " + invoice.Created.ToString(), fontu, XBrushes.Black, new XPoint(340, y3));
             y3 += 12;
             if (invoice.ShippingID == 1) { gfx.DrawString("Standard: " + DateTime.Now.AddDays(7).ToString("MM/dd/yyyy"), fontu, XBrushes.Black, new XPoint(340, y3)); }
-            else { var day = Convert.ToInt16(DateTime.Now.DayOfWeek);
-                if (Convert.ToInt16(DateTime.Now.DayOfWeek) < 3) { day = 3; } else { day = 5; } 
+            else { int day;
+                if (DateTime.Now.DayOfWeek < DayOfWeek.Wednesday) { day = 3; } else { day = 5; } 
                 gfx.DrawString("**RUSH**: " + DateTime.Now.AddDays(day).ToString("MM/dd/yyyy"), fontu, XBrushes.Black, new XPoint(340, y3)); }
             y3 += 12;
             gfx.DrawString(invoice.OrderNumber , fontu, XBrushes.Black, new XPoint(340, y3));
@@ -527,8 +520,6 @@ namespace NorviTia.Controllers
         {
             var smtpClient = new System.Net.Mail.SmtpClient("localhost", 25);
 
-            System.Net.Mail.MailAddress sender = from;
-            System.Net.Mail.MailAddress receiver = to;
             System.Net.Mail.MailMessage mailMessage = new System.Net.Mail.MailMessage(from, to);
             mailMessage.Body = body;
             mailMessage.Subject = subject;

@@ -387,7 +387,7 @@ namespace NorviTia.Controllers
             foreach (var item in invoice.InvoiceDetails)
             {
                 y4 += 12;
-                gfx.DrawString(item.Quantity + " " + item.item.ItemText, fontu, XBrushes.Black, new XPoint(40, y4));
+                gfx.DrawString(item.Quantity + " " + item.Item.ItemText, fontu, XBrushes.Black, new XPoint(40, y4));
             }
 
             if (invoice.CustomName.Length > 0)
@@ -495,8 +495,8 @@ namespace NorviTia.Controllers
 
             foreach (var item in invoice.InvoiceDetails)
             {
-                itms += item.Quantity + " - " + item.item.ItemText + Environment.NewLine;
-                if (item.item.Status == 1) { custItem = true; }
+                itms += item.Quantity + " - " + item.Item.ItemText + Environment.NewLine;
+                if (item.Item.Status == 1) { custItem = true; }
             }
 
             body = "";

@@ -35,7 +35,7 @@ namespace NorviTia.Models
         public int ItemID { get; set; }
         public int Quantity { get; set; }
         [ForeignKey("ItemID")]
-        public virtual Item item { get; set; }
+        public virtual Item Item { get; set; }
     }
 
     public class Item

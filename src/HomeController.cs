@@ -174,8 +174,8 @@ namespace NorviTia.Controllers
             }
             ov.Items = orderQuantity;
 
-            var arry = db.InvoiceDetails.Where(m => m.InvoiceID == id);
-            foreach (var item in arry) {
+            var details = db.InvoiceDetails.Where(m => m.InvoiceID == id);
+            foreach (var item in details) {
                 var i = db.InvoiceDetails.Find(item.ID);
                 db.InvoiceDetails.Remove(i);
             }
@@ -253,10 +253,10 @@ namespace NorviTia.Controllers
             return RedirectToAction("Thanks", new { id = "" });
         }
 
-        protected void CreateCustom(int i,string company, string url, string code, int item)
+        protected void CreateCustom(int id,string company, string url, string code, int itemID)
         {
             Item itemI = db.Items
-                .Where(m => m.ID == item)
+                .Where(m => m.ID == itemID)
                 .FirstOrDefault();
 
             var imgFile = itemI.Image;
@@ -285,11 +285,11 @@ namespace NorviTia.Controllers
             gfx.DrawString("www.flyerclient.example/" + code, fontu, brush, 403, 737.98);
             gfx.DrawString(code, fonta, brush, 524, 774.784);
 
-            string pdfPath = Server.MapPath("~/images/" +i.ToString()+ ".pdf");
+            string pdfPath = Server.MapPath("~/images/" +id.ToString()+ ".pdf");
             document.Save(pdfPath);
 
-            string jpgOutput = Server.MapPath("~/images/" + i.ToString()+"_thumb");
-            string destPath = Server.MapPath("~/images/" + i.ToString() + ".JPG");
+            string jpgOutput = Server.MapPath("~/images/" + id.ToString()+"_thumb");
+            string destPath = Server.MapPath("~/images/" + id.ToString() + ".JPG");
             try
             {
 
